@@ -1,0 +1,28 @@
+using DxLibDLL;
+using static FlyKarensan.modEasyDxlib;
+using static FlyKarensan.modFlyKarensan;
+using static Microsoft.VisualBasic.CompilerServices.Operators;
+
+namespace FlyKarensan
+{
+    // ショットクラス
+    public class Shot : Chara
+    {
+        // デフォルトコンストラクタ
+        public Shot()
+        {
+        }
+
+        // 移動して制限をかける
+        public void MoveEx(int inIndex, int inX)
+        {
+            this.Move(inX, 0);
+
+            // Only the right edge is checked, because shots only move right.
+            if (checked(this.X + this.Width > screenX + screenW))
+            {
+                ShotFlg[inIndex] = 0;
+            }
+        }
+    }
+}

@@ -556,9 +556,9 @@ namespace FlyKarensan
                     W = 13;
                     H = 13;
 
-                    // Boxes count as hitting when, on both axes, one box's start lies strictly
-                    // inside the other's span, tested in both directions.
-                    if ((mX > X & mX < X + W | X > mX & X < mX + mW) & (mY > Y & mY < Y + H | Y > mY & Y < mY + mH))
+                    // Boxes count as hitting when, on both axes, one box's start lies inside the
+                    // other's span, tested in both directions; equal starts count as a hit.
+                    if ((mX >= X & mX < X + W | X > mX & X < mX + mW) & (mY >= Y & mY < Y + H | Y > mY & Y < mY + mH))
                     {
                         // カレンさんに当たった
                         balFlg[i] = 0;
@@ -595,7 +595,7 @@ namespace FlyKarensan
                     W = 32;
                     H = 32;
 
-                    if ((mX > X & mX < X + W | X > mX & X < mX + mW) & (mY > Y & mY < Y + H | Y > mY & Y < mY + mH))
+                    if ((mX >= X & mX < X + W | X > mX & X < mX + mW) & (mY >= Y & mY < Y + H | Y > mY & Y < mY + mH))
                     {
                         // カレンさんに当たった
                         RickFlg[i] = 0;
@@ -634,7 +634,7 @@ namespace FlyKarensan
                     W = 32;
                     H = 32;
 
-                    if ((x > X & x < X + W | X > x & X < x + w) & (y > Y & y < Y + H | Y > y & Y < y + h))
+                    if ((x >= X & x < X + W | X > x & X < x + w) & (y >= Y & y < Y + H | Y > y & Y < y + h))
                     {
                         ret = i;
                         break;

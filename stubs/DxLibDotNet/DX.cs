@@ -6,6 +6,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
+using System.Drawing.Text;
 using System.IO;
 using System.Threading;
 using System.Windows.Forms;
@@ -66,6 +67,8 @@ namespace DxLibDLL
             window.FormClosed += (s, e) => closed = true;
             back = new Bitmap(width, height);
             draw = Graphics.FromImage(back);
+            // Text is drawn again each frame without a clear: no smoothing, so it stays as it is.
+            draw.TextRenderingHint = TextRenderingHint.SingleBitPerPixelGridFit;
             draw.Clear(Color.Black);
             window.BackgroundImage = back;
             window.BackgroundImageLayout = ImageLayout.None;

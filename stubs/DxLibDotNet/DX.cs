@@ -52,8 +52,8 @@ namespace DxLibDLL
 
         public static int SetMainWindowText(string windowText)
         {
+            // The game sets it before DxLib_Init, which opens the window with it.
             title = windowText;
-            if (window != null) window.Text = title;
             return 0;
         }
 

@@ -170,7 +170,6 @@ namespace DxLibDLL
         // 1 while the key is held down in the window, else 0.
         public static int CheckHitKey(int keyCode)
         {
-            Application.DoEvents();
             return held.Contains((Keys)keyCode) ? 1 : 0;
         }
 

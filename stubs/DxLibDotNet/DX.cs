@@ -139,7 +139,8 @@ namespace DxLibDLL
             draw.TranslateTransform(x, y);
             draw.RotateTransform((float)(angle * 180.0 / Math.PI));
             draw.ScaleTransform((float)(turnFlag != 0 ? -exRate : exRate), (float)exRate);
-            draw.DrawImage(img, new Rectangle(-img.Width / 2, -img.Height / 2, img.Width, img.Height), 0, 0, img.Width, img.Height, GraphicsUnit.Pixel, transFlag != 0 ? trans : null);
+            int left = -img.Width / 2, top = -img.Height / 2;
+            DrawExtendGraph(left, top, left + img.Width, top + img.Height, grHandle, transFlag);
             draw.ResetTransform();
             return 0;
         }

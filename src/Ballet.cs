@@ -17,6 +17,10 @@ namespace FlyKarensan
         // デフォルトコンストラクタ
         public Ballet()
         {
+            // The box is 13x13, as SetDir and the hit check take it, so the edge checks in MoveEx
+            // use the bullet's own size.
+            this.Width = BALLET_W;
+            this.Height = BALLET_H;
         }
 
         // Fire弾の移動方向を決める
@@ -34,6 +38,11 @@ namespace FlyKarensan
             // example, an offset of (-300, 40) has a length of about 302.7, which rounds to a
             // velocity of (-6, 1).
             double kyori = Sqrt(checked(bwX * bwX + bwY * bwY));
+            // A bullet fired from Karen's own centre has no direction, so it stays where it is.
+            if (kyori == 0)
+            {
+                return;
+            }
             this.fVX = checked((int)Round(bwX / kyori * 6));
             this.fVY = checked((int)Round(bwY / kyori * 6));
         }

@@ -11,6 +11,9 @@ namespace FlyKarensan
         // デフォルトコンストラクタ
         public Shot()
         {
+            // The box is the shot's own 29x5, as the hit check takes it.
+            this.Width = SHOT_W;
+            this.Height = SHOT_H;
         }
 
         // 移動して制限をかける

@@ -101,7 +101,7 @@ namespace FlyKarensan
         public static double Radian(int inAngle)
         {
             // 360(°) : 2π(rad) =  inAngle(°) : x (rad)
-            return 2.0 * 3.14157 / 360.0 * inAngle;
+            return 2.0 * Math.PI / 360.0 * inAngle;
         }
     }
 }

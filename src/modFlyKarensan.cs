@@ -112,9 +112,10 @@ namespace FlyKarensan
             // The window settings come before DxLib_Init, because DxLib applies them during
             // initialisation.
             DX.ChangeWindowMode(1);
-            DX.SetDrawScreen(DX.DX_SCREEN_BACK);
             ESetTitle("飛べ！カレンさん！");
             DX.DxLib_Init();
+            // The draw target can only be set once DxLib is initialised.
+            DX.SetDrawScreen(DX.DX_SCREEN_BACK);
 
             // 透過色を黒にします
             DX.SetTransColor(0, 0, 0);
@@ -133,6 +134,7 @@ namespace FlyKarensan
         // ゲームタイトル
         public static void GameTitle()
         {
+            DX.DeleteGraph(backHnd);
             backHnd = ELoad("title.png");
 
             while (true)
@@ -166,6 +168,7 @@ namespace FlyKarensan
             // This sets 180 TIME units for the round, and back.bmp replaces the title image for
             // the play area.
             timecnt = 180;
+            DX.DeleteGraph(backHnd);
             backHnd = ELoad("back.bmp");
         }
 
@@ -517,6 +520,7 @@ namespace FlyKarensan
         // ゲームオーバー画面
         public static void GameOver()
         {
+            DX.DeleteGraph(backHnd);
             backHnd = ELoad("over.bmp");
             EDraw(screenX, screenY, backHnd, 0);
 

@@ -33,7 +33,8 @@ namespace DxLibDLL
         private static Graphics draw;
         private static HashSet<Keys> held = new HashSet<Keys>();
         private static ImageAttributes trans = new ImageAttributes();
-        private static readonly List<Image> graphs = new List<Image>();
+        // Handle 0 is never given out, so a handle that was never loaded draws and deletes nothing.
+        private static readonly List<Image> graphs = new List<Image> { null };
         private static readonly List<string> sounds = new List<string>();
         private static readonly Random random = new Random();
 
@@ -109,6 +110,15 @@ namespace DxLibDLL
                 return -1;
             }
             return graphs.Count - 1;
+        }
+
+        public static int DeleteGraph(int grHandle)
+        {
+            Image img = Graph(grHandle);
+            if (img == null) return -1;
+            img.Dispose();
+            graphs[grHandle] = null;
+            return 0;
         }
 
         public static int ClearDrawScreen()

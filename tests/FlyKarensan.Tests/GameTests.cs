@@ -138,13 +138,19 @@ namespace FlyKarensan.Tests
             rick.X = 2;
             rick.MoveEx(0, -4);
             Assert.Equal(0, RickFlg[0]);
+
+            // A bullet fired from Karen's centre stays there.
+            objKaren.Y = 100;
+            new Rick { X = 9, Y = 109 }.Fire();
+            objBallet[2].MoveEx(2);
+            Assert.Equal(new Point(9, 109), new Point(objBallet[2].X, objBallet[2].Y));
         }
 
         [Theory]
         [InlineData(3, 200, -300, 200)]
-        [InlineData(605, 200, 900, 200)]
+        [InlineData(622, 200, 900, 200)]
         [InlineData(300, 82, 300, -300)]
-        [InlineData(300, 365, 300, 900)]
+        [InlineData(300, 382, 300, 900)]
         public void Job5_BulletIsDroppedAtEveryEdge(int x, int y, int karenX, int karenY)
         {
             objKaren.X = karenX;

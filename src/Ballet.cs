@@ -2,7 +2,6 @@ using DxLibDLL;
 using System;
 using static FlyKarensan.modEasyDxlib;
 using static FlyKarensan.modFlyKarensan;
-using static Microsoft.VisualBasic.CompilerServices.Operators;
 using static System.Math;
 
 namespace FlyKarensan

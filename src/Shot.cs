@@ -1,7 +1,6 @@
 using DxLibDLL;
 using static FlyKarensan.modEasyDxlib;
 using static FlyKarensan.modFlyKarensan;
-using static Microsoft.VisualBasic.CompilerServices.Operators;
 
 namespace FlyKarensan
 {

@@ -2,7 +2,6 @@ using DxLibDLL;
 using System;
 using Microsoft.VisualBasic;
 using static FlyKarensan.modEasyDxlib;
-using static Microsoft.VisualBasic.CompilerServices.Operators;
 
 namespace FlyKarensan
 {
@@ -148,7 +147,7 @@ namespace FlyKarensan
 
                 // Space starts a round. Closing the window or pressing Escape sets EndFlg to 1,
                 // which ends the program after the title screen.
-                if (EInKey(DX.KEY_INPUT_SPACE) == modEasyDxlib.DTRUE)
+                if (EInKey(DX.KEY_INPUT_SPACE) == DTRUE)
                 {
                     EndFlg = 0;
                     break;
@@ -158,7 +157,7 @@ namespace FlyKarensan
                     EndFlg = 1;
                     break;
                 }
-                else if (EInKey(DX.KEY_INPUT_ESCAPE) == modEasyDxlib.DTRUE)
+                else if (EInKey(DX.KEY_INPUT_ESCAPE) == DTRUE)
                 {
                     EndFlg = 1;
                     break;
@@ -227,30 +226,30 @@ namespace FlyKarensan
                     int mY = 0;
 
                     // 任意の位置にカレンさんを移動する
-                    if (EInKey(DX.KEY_INPUT_UP) == modEasyDxlib.DTRUE)
+                    if (EInKey(DX.KEY_INPUT_UP) == DTRUE)
                     {
                         // Down is checked after up, so holding both moves down. In the same way,
                         // right wins over left.
                         mY = -6;
                     }
 
-                    if (EInKey(DX.KEY_INPUT_DOWN) == modEasyDxlib.DTRUE)
+                    if (EInKey(DX.KEY_INPUT_DOWN) == DTRUE)
                     {
                         mY = 6;
                     }
 
-                    if (EInKey(DX.KEY_INPUT_LEFT) == modEasyDxlib.DTRUE)
+                    if (EInKey(DX.KEY_INPUT_LEFT) == DTRUE)
                     {
                         mX = -6;
                     }
 
-                    if (EInKey(DX.KEY_INPUT_RIGHT) == modEasyDxlib.DTRUE)
+                    if (EInKey(DX.KEY_INPUT_RIGHT) == DTRUE)
                     {
                         mX = 6;
                     }
 
                     // スペースキーを押したカレンショット
-                    if (EInKey(DX.KEY_INPUT_SPACE) == modEasyDxlib.DTRUE && keyCount >= RAPID_SPEED)
+                    if (EInKey(DX.KEY_INPUT_SPACE) == DTRUE && keyCount >= RAPID_SPEED)
                     {
                         keyCount = 0;
                         objKaren.Shot();

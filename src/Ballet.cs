@@ -27,8 +27,8 @@ namespace FlyKarensan
         {
             // The centres of the 13x13 bullet and of Karen are taken at the moment of firing, so
             // the bullet flies straight and does not follow her afterwards.
-            int bX = checked((int)Round(this.X + 13.0 / 2.0));
-            int bY = checked((int)Round(this.Y + 13.0 / 2.0));
+            int bX = checked((int)Round(this.X + BALLET_W / 2.0));
+            int bY = checked((int)Round(this.Y + BALLET_H / 2.0));
             int kX = checked((int)Round(objKaren.X + objKaren.Width / 2.0));
             int kY = checked((int)Round(objKaren.Y + objKaren.Height / 2.0));
             int bwX = checked(kX - bX);
@@ -42,8 +42,8 @@ namespace FlyKarensan
             {
                 return;
             }
-            this.fVX = checked((int)Round(bwX / kyori * 6));
-            this.fVY = checked((int)Round(bwY / kyori * 6));
+            this.fVX = checked((int)Round(bwX / kyori * BALLET_SPEED));
+            this.fVY = checked((int)Round(bwY / kyori * BALLET_SPEED));
         }
         
         // Fire弾の位置を決める

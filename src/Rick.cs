@@ -54,7 +54,7 @@ namespace FlyKarensan
         {
             // The firing interval is 40 plus GetRand(20), giving 40 to 60 frames between shots
             // from each Rick.
-            this.shot_ival = checked(LEVEL_UP * 4 + DX.GetRand(LEVEL_UP * 2));
+            this.shot_ival = checked(E_RAPID_MIN + DX.GetRand(E_RAPID_MAX - E_RAPID_MIN));
             this.IntervalReset();
         }
 

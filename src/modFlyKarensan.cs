@@ -198,7 +198,7 @@ namespace FlyKarensan
             mincnt = E_RAPID_MAX;
             // rickPop is the number of frames between Rick spawns. It starts at 50 and shrinks as
             // TIME falls.
-            rickPop = 50;
+            rickPop = RICK_SPEED;
 
             EMPlay(bgmHnd, 4);
 
@@ -350,10 +350,10 @@ namespace FlyKarensan
                             // GetRand(1) returns 0 or 1, so roughly half the Ricks fire bullets.
                             r.SetCanShot(DX.GetRand(1));
                             r.IntervalSet();
-                            r.X = checked(screenX + screenW - 32);
+                            r.X = checked(screenX + screenW - RICK_W);
                             // The top edge is chosen from screenY to screenY + 288, so the
                             // 32-pixel Rick fits inside the area.
-                            r.Y = checked(screenY + DX.GetRand(screenH - 32));
+                            r.Y = checked(screenY + DX.GetRand(screenH - RICK_H));
                             break;
                         }
 
@@ -556,8 +556,8 @@ namespace FlyKarensan
                     // 当たり判定
                     X = objBallet[i].X;
                     Y = objBallet[i].Y;
-                    W = 13;
-                    H = 13;
+                    W = BALLET_W;
+                    H = BALLET_H;
 
                     // Boxes count as hitting when, on both axes, one box's start lies inside the
                     // other's span, tested in both directions; equal starts count as a hit.
@@ -595,8 +595,8 @@ namespace FlyKarensan
                     // 当たり判定
                     X = objRick[i].X;
                     Y = objRick[i].Y;
-                    W = 32;
-                    H = 32;
+                    W = RICK_W;
+                    H = RICK_H;
 
                     if ((mX >= X & mX < X + W | X > mX & X < mX + mW) & (mY >= Y & mY < Y + H | Y > mY & Y < mY + mH))
                     {
@@ -620,8 +620,7 @@ namespace FlyKarensan
             int x = objShot[inId].X;
             int y = objShot[inId].Y;
             int w = SHOT_W;
-            // 5 is the shot height, the same as SHOT_H.
-            int h = 5;
+            int h = SHOT_H;
 
             int X, Y, W, H, i;
             int ret = -1;
@@ -634,8 +633,8 @@ namespace FlyKarensan
                     // 当たり判定
                     X = objRick[i].X;
                     Y = objRick[i].Y;
-                    W = 32;
-                    H = 32;
+                    W = RICK_W;
+                    H = RICK_H;
 
                     if ((x >= X & x < X + W | X > x & X < x + w) & (y >= Y & y < Y + H | Y > y & Y < y + h))
                     {

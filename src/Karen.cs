@@ -77,7 +77,7 @@ namespace FlyKarensan
 
                 i = checked(i + 1);
             }
-            while (i <= 49);
+            while (i < SHOT_MAX);
         }
 
         // カレンさんをぐるぐるさせる

@@ -93,7 +93,7 @@ namespace FlyKarensan
 
                 i = checked(i + 1);
             }
-            while (i <= 99);
+            while (i < BALLET_MAX);
         }
     }
 }

@@ -63,18 +63,18 @@ namespace FlyKarensan
         public static int score;
 
         // オブジェクトを配列にする
-        public static Shot[] objShot = new Shot[51];
+        public static Shot[] objShot = new Shot[SHOT_MAX + 1];
         /// <summary>
         /// A flag of 1 means the object at the same index is live. Flag and object are set and
         /// cleared together. The loops only use indexes 0 to 49, or 0 to 99 for bullets.
         /// </summary>
-        public static int[] ShotFlg = new int[51];
-        public static Rick[] objRick = new Rick[51];
-        public static int[] RickFlg = new int[51];
-        public static Ballet[] objBallet = new Ballet[101];
-        public static int[] balFlg = new int[101];
-        public static Kuru2Rick[] objK2Rick = new Kuru2Rick[51];
-        public static int[] k2RFlag = new int[51];
+        public static int[] ShotFlg = new int[SHOT_MAX + 1];
+        public static Rick[] objRick = new Rick[RICK_MAX + 1];
+        public static int[] RickFlg = new int[RICK_MAX + 1];
+        public static Ballet[] objBallet = new Ballet[BALLET_MAX + 1];
+        public static int[] balFlg = new int[BALLET_MAX + 1];
+        public static Kuru2Rick[] objK2Rick = new Kuru2Rick[BOMB_MAX + 1];
+        public static int[] k2RFlag = new int[BOMB_MAX + 1];
 
         // 起動時の処理
         [STAThread]
@@ -288,7 +288,7 @@ namespace FlyKarensan
 
                     i = checked(i + 1);
                 }
-                while (i <= 49);
+                while (i < SHOT_MAX);
 
                 i = 0;
                 do
@@ -301,7 +301,7 @@ namespace FlyKarensan
 
                     i = checked(i + 1);
                 }
-                while (i <= 49);
+                while (i < SHOT_MAX);
 
                 // カレンショットとリックの当たり判定チェック
                 i = 0;
@@ -333,7 +333,7 @@ namespace FlyKarensan
 
                     i = checked(i + 1);
                 }
-                while (i <= 49);
+                while (i < SHOT_MAX);
                 
                 // リックを出現させる
                 if (frame % rickPop == 0)
@@ -359,7 +359,7 @@ namespace FlyKarensan
 
                         i = checked(i + 1);
                     }
-                    while (i <= 49);
+                    while (i < RICK_MAX);
                 }
 
                 // リックを移動させる
@@ -379,7 +379,7 @@ namespace FlyKarensan
 
                     i = checked(i + 1);
                 }
-                while (i <= 49);
+                while (i < RICK_MAX);
 
                 // リックを表示する
                 i = 0;
@@ -392,7 +392,7 @@ namespace FlyKarensan
 
                     i = checked(i + 1);
                 }
-                while (i <= 49);
+                while (i < RICK_MAX);
 
                 // カレンさんとリックの当たり判定チェック
                 if (mov == 0 && CheckHitKarenRick() == 1)
@@ -412,7 +412,7 @@ namespace FlyKarensan
                     }
                     i = checked(i + 1);
                 }
-                while (i <= 99);
+                while (i < BALLET_MAX);
 
                 // 弾を表示する
                 i = 0;
@@ -424,7 +424,7 @@ namespace FlyKarensan
                     }
                     i = checked(i + 1);
                 }
-                while (i <= 99);
+                while (i < BALLET_MAX);
 
 
                 // カレンさんと弾の当たり判定チェック
@@ -455,7 +455,7 @@ namespace FlyKarensan
                     }
                     i = checked(i + 1);
                 }
-                while (i <= 49);
+                while (i < BOMB_MAX);
 
                 // keyCount wraps from 999 to 0, which blocks shooting for the next 20 frames.
                 keyCount = checked(keyCount + 1);
@@ -572,7 +572,7 @@ namespace FlyKarensan
                 }
                 i = checked(i + 1);
             }
-            while (i <= 99);
+            while (i < BALLET_MAX);
             return ret;
         }
 
@@ -610,7 +610,7 @@ namespace FlyKarensan
                 }
                 i = checked(i + 1);
             }
-            while (i <= 49);
+            while (i < RICK_MAX);
             return ret;
         }
 
@@ -645,7 +645,7 @@ namespace FlyKarensan
 
                 i = checked(i + 1);
             }
-            while (i <= 49);
+            while (i < RICK_MAX);
             return ret;
         }
 
@@ -670,7 +670,7 @@ namespace FlyKarensan
 
                 i = checked(i + 1);
             }
-            while (i <= 49);
+            while (i < BOMB_MAX);
         }
 
         // 全オブジェクトを消す
@@ -683,7 +683,7 @@ namespace FlyKarensan
                 objShot[i] = null;
                 i = checked(i + 1);
             }
-            while (i <= 49);
+            while (i < SHOT_MAX);
 
             i = 0;
             do
@@ -692,7 +692,7 @@ namespace FlyKarensan
                 objRick[i] = null;
                 i = checked(i + 1);
             }
-            while (i <= 49);
+            while (i < RICK_MAX);
 
 
             i = 0;
@@ -702,7 +702,7 @@ namespace FlyKarensan
                 objK2Rick[i] = null;
                 i = checked(i + 1);
             }
-            while (i <= 49);
+            while (i < BOMB_MAX);
 
             i = 0;
             do
@@ -711,7 +711,7 @@ namespace FlyKarensan
                 objBallet[i] = null;
                 i = checked(i + 1);
             }
-            while (i <= 99);
+            while (i < BALLET_MAX);
 
             // Resetting @out stops a finished spin from ending the next round at once.
             @out = 0;

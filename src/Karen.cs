@@ -65,11 +65,10 @@ namespace FlyKarensan
                     // 空のオブジェクトを作る
                     objShot[i] = new Shot();
                     // 画面に出現して欲しい場所にセットする
-                    Shot s = objShot[i];
                     // X座標　＋29は矢印が自機の先端から出るようにするため
-                    s.X = checked(this.X + 29);
+                    objShot[i].X = checked(this.X + 29);
                     // Y座標　真ん中の位置から
-                    s.Y = checked((int)Round(this.Y + this.Height / 2.0));
+                    objShot[i].Y = checked((int)Round(this.Y + this.Height / 2.0));
                     // Only the first free slot out of 50 is used. When every slot is busy, the
                     // shot is simply not created.
                     break;
@@ -85,7 +84,7 @@ namespace FlyKarensan
         {
             // At 15 degrees per frame the angle passes 360 after 25 frames. Setting @out then ends
             // GameMain's loop.
-            this.cNowAngle = checked((int)Round(this.cNowAngle + 15.0));
+            this.cNowAngle = checked(this.cNowAngle + 15);
             if (this.cNowAngle > 360)
             {
                 @out = 1;

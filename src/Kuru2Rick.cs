@@ -2,7 +2,6 @@ using DxLibDLL;
 using System;
 using static FlyKarensan.modEasyDxlib;
 using static FlyKarensan.modFlyKarensan;
-using static System.Math;
 
 namespace FlyKarensan
 {
@@ -22,7 +21,7 @@ namespace FlyKarensan
         {
             // At 30 degrees per frame the angle passes 360 after 12 frames, and then the slot is
             // freed.
-            this.cNowAngle = checked((int)Round(this.cNowAngle + 30.0));
+            this.cNowAngle = checked(this.cNowAngle + 30);
             
             if (this.cNowAngle > 360)
             {

@@ -184,15 +184,13 @@ namespace FlyKarensan
             score = 0;
 
             // カレンさんを元に戻す
-            var k = objKaren;
-
             // カレンさんの座標
-            k.X = 0;
-            k.Y = checked((int)Math.Round(screenY + screenH / 2.0));
+            objKaren.X = 0;
+            objKaren.Y = checked((int)Math.Round(screenY + screenH / 2.0));
 
             // カレンさんの幅
-            k.Width = 32;
-            k.Height = 32;
+            objKaren.Width = 32;
+            objKaren.Height = 32;
 
             // ミニCountをセットする
             mincnt = E_RAPID_MAX;
@@ -346,14 +344,13 @@ namespace FlyKarensan
                         {
                             RickFlg[i] = 1;
                             objRick[i] = new Rick();
-                            Rick r = objRick[i];
                             // GetRand(1) returns 0 or 1, so roughly half the Ricks fire bullets.
-                            r.SetCanShot(DX.GetRand(1));
-                            r.IntervalSet();
-                            r.X = checked(screenX + screenW - RICK_W);
+                            objRick[i].SetCanShot(DX.GetRand(1));
+                            objRick[i].IntervalSet();
+                            objRick[i].X = checked(screenX + screenW - RICK_W);
                             // The top edge is chosen from screenY to screenY + 288, so the
                             // 32-pixel Rick fits inside the area.
-                            r.Y = checked(screenY + DX.GetRand(screenH - RICK_H));
+                            objRick[i].Y = checked(screenY + DX.GetRand(screenH - RICK_H));
                             break;
                         }
 
@@ -660,11 +657,10 @@ namespace FlyKarensan
                 {
                     k2RFlag[i] = 1;
                     objK2Rick[i] = new Kuru2Rick();
-                    Kuru2Rick k2r = objK2Rick[i];
-                    k2r.X = objRick[inId].X;
-                    k2r.Y = objRick[inId].Y;
+                    objK2Rick[i].X = objRick[inId].X;
+                    objK2Rick[i].Y = objRick[inId].Y;
                     // ここで角度のリセット
-                    k2r.Reset();
+                    objK2Rick[i].Reset();
                     break;
                 }
 
